@@ -72,7 +72,7 @@ namespace CRenumber  // NB must keep old namespace name even though filenames an
             logWrtr = new StreamWriter("logfile.txt");
         }
         /// <summary>
-        /// Logs the message and closes the log, then calls Application.Exit for a fatal problem in
+        /// Logs the message and closes the log, then ends the program for a fatal problem in
         /// ChapVrse.txt.
         /// </summary>
         void bkError(string err)
@@ -81,6 +81,7 @@ namespace CRenumber  // NB must keep old namespace name even though filenames an
             logWrtr.WriteLine(err);
             logWrtr.Close();
             Application.Exit();
+            Environment.Exit(1);
         }// bkError
         private void button1_Click(object sender, EventArgs e)
         {
@@ -206,6 +207,7 @@ namespace CRenumber  // NB must keep old namespace name even though filenames an
             fileWrtr.WriteLine("Based on: "+fileName+" "+now.ToString("D"));
             do{
                 nextItem = getItem();
+                if (errorFound) return;     // file ended on a continuation line
                 // The first two characters pick the handler. getItem returns "@Z" at end of file,
                 // so a file without a final @Z line still ends the loop.
                 item = nextItem.Substring(0, 2);  
@@ -366,8 +368,8 @@ namespace CRenumber  // NB must keep old namespace name even though filenames an
             string origItem;
             origItem = nextItem;
             // Each pass takes one parenthesised reference such as "(Gen 1:3)". The short name
-            // before the first space is looked up in allBooks. The rest of the line, after the ')'
-            // and the character that follows it, is kept for the next pass.
+            // before the first space is looked up in allBooks. The rest of the line after the ')'
+            // is kept for the next pass.
             while ((iStart=nextItem.IndexOf('('))!=-1){    
                 nextItem = nextItem.Substring(iStart);
                 nZ++;       // count of all Bible references
@@ -376,7 +378,7 @@ namespace CRenumber  // NB must keep old namespace name even though filenames an
                     return;}
                 string refItem = nextItem.Substring(0, n0+1);
                 string id,reff=refItem;
-                nextItem = nextItem.Substring(n0+2);  
+                nextItem = nextItem.Substring(n0+1);  
                 istart1 = reff.IndexOf(' ');   
                 id = reff.Substring(1, istart1 - 1); 
                 if (!allBooks.TryGetValue(id,out bookno)){
