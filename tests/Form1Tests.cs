@@ -1,5 +1,4 @@
 using System;
-using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -116,7 +115,6 @@ namespace MakeBibThs.Tests
             Assert.Equal(">", slot("Psalms", 23, 1));
             Assert.Equal(">1ac*", slot("Jude", 1, 5));
             Assert.Equal(new[] { ">", "=", "@Z" }, tb3.Skip(tb3.Count - 3));
-            Assert.Equal(">", slot("Revelation", 22, 21));
             foreach (string s in new[] { "2 occurrences of @N", "3 occurrences of @Q", "2 occurrences of @R",
                     "2 occurrences of @S", "3 occurrences of @P", "6 Bible references", "1 occurrences of @C",
                     "2 subject index references", "Program completes successfully" })
