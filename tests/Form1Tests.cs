@@ -40,25 +40,27 @@ namespace MakeBibThs.Tests
 
         T get<T>(string name) => (T)field(name).GetValue(form);
 
-        void click(string handler)
+        void click(string handler, Action<Form> answer = null)
         {
             var timer = new Timer { Interval = 50 };
             timer.Tick += (s, e) => {
                 foreach (Form f in Application.OpenForms.Cast<Form>().Where(f => f != form).ToList()) {
-                    boxes++; f.Close(); } };
+                    boxes++; (answer ?? (b => b.Close()))(f); } };
             timer.Start();
             try { typeof(Form1).GetMethod(handler, BindingFlags.Instance | BindingFlags.NonPublic)
                     .Invoke(form, new object[] { form, EventArgs.Empty }); }
             finally { timer.Dispose(); }
         }
 
-        // as button1_Click leaves it once a file is picked
+        // picks the categories file, in a folder of its own, in button1_Click's file dialog
         void setInput(string cats)
         {
-            File.WriteAllText("cats.txt", cats);
-            form.fileName = "cats.txt";
-            field("fileRdr").SetValue(form, new StreamReader("cats.txt"));
-            field("progressLevel").SetValue(form, get<int>("progressLevel") + 1);
+            string path = Path.GetFullPath(Path.Combine("in", "cats.txt"));
+            Directory.CreateDirectory("in");
+            File.WriteAllText(path, cats);
+            click("button1_Click", d => {
+                d.ActiveControl.Text = path;
+                d.Controls.OfType<Button>().First(b => b.Text == "Open").PerformClick(); });
         }
 
         string proceed(string cats)
@@ -93,7 +95,7 @@ namespace MakeBibThs.Tests
         public void ProceedWritesCategoriesSubjectIndexAndBibleIndex()
         {
             string log = proceed("@N1 Existence\n@Qa being\n@Rab state\n@Saba mode\n@Sabb form\n@Rac reality\n"
-                + "@P being (Gen 1:3); (Jude 5)\n@C see 2a\n@Aexistence\n@Qb nonbeing\n"
+                + "@P being (Gen 1:3); (Jude 5)\n@C see 2a\n@Aexistence\n\n@Qb nonbeing\n"
                 + "@P nothing at all, void and empty, without form (Gen 1:1)(Gen 1:2) and the valley -\n"
                 + "of the shadow (Ps 23:t)\n@N2 Relation\n@Qa kin\n@P light (Gen 1:3)\n@Abeing\n@Z\n");
             var tb3 = File.ReadAllLines("out.TB3").ToList();

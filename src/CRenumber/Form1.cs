@@ -70,6 +70,7 @@ namespace CRenumber  // NB must keep old namespace name even though filenames an
         {
             InitializeComponent();
             logWrtr = new StreamWriter("logfile.txt");
+            logWrtr.AutoFlush = true;
         }
         /// <summary>
         /// Logs the message and closes the log, then ends the program for a fatal problem in
@@ -91,7 +92,7 @@ namespace CRenumber  // NB must keep old namespace name even though filenames an
             if (result == DialogResult.Cancel) return;
             if (result != DialogResult.OK)return;
             fileName = openFD.SafeFileName;
-            fileRdr = new StreamReader(fileName);     
+            fileRdr = new StreamReader(openFD.FileName);     
             progressBox1.AppendText("Input Thesaurus file: " + fileName + "\r\n");
             logWrtr.WriteLine("Input Thesaurus file: " + fileName);
             button1.Enabled = false; progressLevel++;
@@ -112,6 +113,7 @@ namespace CRenumber  // NB must keep old namespace name even though filenames an
             if (progressLevel >= 2)ProceedBn.Enabled = true;}
 
         private void ProceedBn_Click(object sender, EventArgs e){
+            ProceedBn.Enabled = false;
             progressBox1.AppendText("Program starting\r\n");
             logWrtr.WriteLine("Program starting");
             // The order matters: the book table must be loaded before readCats, because atP looks
@@ -208,9 +210,9 @@ namespace CRenumber  // NB must keep old namespace name even though filenames an
             do{
                 nextItem = getItem();
                 if (errorFound) return;     // file ended on a continuation line
-                // The first two characters pick the handler. getItem returns "@Z" at end of file,
-                // so a file without a final @Z line still ends the loop.
-                item = nextItem.Substring(0, 2);  
+                // The first two characters pick the handler, and a shorter line picks none. getItem
+                // returns "@Z" at end of file, so a file without a final @Z line still ends the loop.
+                item = nextItem.Length < 2 ? nextItem : nextItem.Substring(0, 2);  
                 switch (item){
                 case "@Z":
                 break;
@@ -277,7 +279,7 @@ namespace CRenumber  // NB must keep old namespace name even though filenames an
         {
             string nLine=fileRdr.ReadLine(),tryLine;
             if (nLine == null) return "@Z";
-            while (nLine.Substring(nLine.Length-1,1)=="-")
+            while (nLine.EndsWith("-"))
             {
                 if ((tryLine = fileRdr.ReadLine())==null)
                 {
@@ -294,8 +296,9 @@ namespace CRenumber  // NB must keep old namespace name even though filenames an
         void atN()
         {// process a @N paragraph number item
             // For "@N12 text" the number is the text between index 2 and the first space, "12".
+            // A line with no space, such as "@N12", gives the number up to its end.
             // The line is echoed to the output before it is validated.
-            int i = nextItem.IndexOf(' ');
+            int i = (nextItem + " ").IndexOf(' ');
             fileWrtr.WriteLine(nextItem);
             string number = nextItem.Substring(2, i - 2);
             int n1;
