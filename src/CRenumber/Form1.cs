@@ -168,9 +168,8 @@ namespace CRenumber  // NB must keep old namespace name even though filenames an
                     bkError("File Chapverse.txt ends prematurely.");}
                 if (int.TryParse(fileLine, out n2)){
                     bkError("Book name missing - "+fileLine);}
-                string bkname = fileLine;
                 bkInfo thisBook;
-                thisBook.bkName = bkname;
+                thisBook.bkName = fileLine;
                 thisBook.vsList = new List<chapVerses>();
                 longBook.Add(fileLine);
                 allBooks.Add(shortBook[shortBook.Count-1], longBook.Count-1);
