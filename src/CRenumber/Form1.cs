@@ -366,7 +366,7 @@ namespace CRenumber  // NB must keep old namespace name even though filenames an
             if (paraCode == ""){
                 warnError("Cannot use @P before the first @N");return;}
             int n0,iStart, istart1, istart2, inter,
-                        verseNo,chapterNo,nchaps,nverses,bkref,bookno;
+                        verseNo,chapterNo,nchaps,nverses,bookno;
             string origItem;
             origItem = nextItem;
             // Each pass takes one parenthesised reference such as "(Gen 1:3)". The short name
@@ -407,13 +407,12 @@ namespace CRenumber  // NB must keep old namespace name even though filenames an
                         while (Char.IsDigit(reff[inter])) inter++;
                         verseNo = int.Parse(reff.Substring(1, inter - 1));}// end else
                         }// end else
-                        allBooks.TryGetValue(id, out bkref);
-                        nchaps = bibleInfo[bkref].nChaps;
+                        nchaps = bibleInfo[bookno].nChaps;
                         if (chapterNo > nchaps){
                             warnError(paraCode + ": Chapter number " 
                                 + refItem + " out of range");
                             return;}// end if
-                    nverses = bibleInfo[bkref].vsList[chapterNo-1].nVerses;
+                    nverses = bibleInfo[bookno].vsList[chapterNo-1].nVerses;
                     if (verseNo > nverses){
                         warnError(paraCode + 
                             ": verse number " + refItem + " out of range");
@@ -422,8 +421,8 @@ namespace CRenumber  // NB must keep old namespace name even though filenames an
                     // with the stored struct, so this append really updates bibleInfo. For
                     // example, "(Gen 1:3)" in section 12a turns slot 3 of Genesis 1 from ">" into
                     // ">12a*".
-                    bibleInfo[bkref].vsList[chapterNo-1].vRefs[verseNo]
-                        = bibleInfo[bkref].vsList[chapterNo-1].vRefs[verseNo] + paraCode + "*";
+                    bibleInfo[bookno].vsList[chapterNo-1].vRefs[verseNo]
+                        = bibleInfo[bookno].vsList[chapterNo-1].vRefs[verseNo] + paraCode + "*";
             }// end while more refs to find in nextItem
             // The full @P line is written back in 80-character pieces. Every piece but the last
             // ends in "-", the continuation mark that getItem joins on.
