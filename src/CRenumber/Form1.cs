@@ -365,7 +365,7 @@ namespace CRenumber  // NB must keep old namespace name even though filenames an
         {//  process line starting @P
             if (paraCode == ""){
                 warnError("Cannot use @P before the first @N");return;}
-            int n0,iStart, istart1, istart2, inter,
+            int n0,iStart, istart1, firstNo, inter,
                         verseNo,chapterNo,nchaps,nverses,bookno;
             string origItem;
             origItem = nextItem;
@@ -389,18 +389,18 @@ namespace CRenumber  // NB must keep old namespace name even though filenames an
                 reff = reff.Substring(istart1+1);                
                 inter=0;
                 while (Char.IsDigit(reff[inter])) inter++;
-                istart2 = int.Parse(reff.Substring(0, inter));
+                firstNo = int.Parse(reff.Substring(0, inter));
                 reff = reff.Substring(inter);   
                 // Without a colon the number is a verse in chapter 1, so "(Jude 5)" gives chapter
                 // 1, verse 5. With a colon the number is the chapter. A 't' straight after the
                 // colon selects slot 0; otherwise the digits after the colon give the verse.
                 if (reff[0] != ':') // then is no verse no. stated
                 {
-                    verseNo = istart2;
+                    verseNo = firstNo;
                     chapterNo = 1;
                 }
                 else{
-                    chapterNo = istart2;
+                    chapterNo = firstNo;
                     if (reff[1] == 't') verseNo = 0;
                     else{
                         inter = 1;
