@@ -56,6 +56,9 @@ namespace MakeBibThs.Tests
         void setInput(string cats)
         {
             string path = Path.GetFullPath(Path.Combine("in", "cats.txt"));
+            // Mono's dialog falls back to Desktop once its last folder is gone, and refuses any
+            // typed path while that is missing
+            Directory.CreateDirectory(Environment.GetFolderPath(Environment.SpecialFolder.DesktopDirectory));
             Directory.CreateDirectory("in");
             File.WriteAllText(path, cats);
             click("button1_Click", d => {
